@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuMain : MonoBehaviour
+{
+	private void Awake()
+	{
+		Globals.menuMain = this;
+	}
+}

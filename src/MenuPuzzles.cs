@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MenuPuzzles : MonoBehaviour
+{
+	public bool hasMadeMenu;
+
+	private void Awake()
+	{
+		Globals.menuPuzzles = this;
+	}
+}
