@@ -4496,7 +4496,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
 				throw new Exception("Custom exception: Invalid Contents string from puzzles file");
 			}
 			
-			if (!isDailyPuzzle)
+			if (!isDailyPuzzles)
 			{
 				if (!isHardPuzzles)
 				{
