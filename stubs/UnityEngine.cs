@@ -89,7 +89,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour behaviour in Behaviours())
 				Call(behaviour, "OnDisable");
 			foreach (GameObject go in objects)
+			{
 				go.destroyed = true;
+				foreach (Component component in go.components)
+					component.destroyed = true;
+			}
 			objects.Clear();
 			later.Clear();
 			Time.time = 0;
