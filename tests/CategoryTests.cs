@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,5 +33,43 @@ public class CategoryTests
 
 		Globals.savegame.pack1 = true;
 		Assert.True(game.CheckCategoryAvailability(pack1));
+	}
+}
+
+public class CategoryNameTests : GameTest
+{
+	[Fact]
+	public void AListedWordNamesItsCategory()
+	{
+		game.StartNewStoredGame(1, 0);
+		Assert.Equal("Food", game.GetCategoryNameForPuzzleWord(scene.wordLabels[3]));
+
+		game.StartNewStoredGame(-100, 0);
+		Assert.Equal(Globals.textManager.GetText("DAILY CATEGORY", null), game.GetCategoryNameForPuzzleWord(scene.wordLabels[3]));
+
+		game.StartNewStoredGame(-101, 0);
+		string word = game.storedHardLevels.levels[0].words[3].word;
+		string set = game.puzzleSets.First(candidate => candidate.words.Contains(word)).nameID;
+		Assert.Equal(Globals.textManager.GetText(set, null), game.GetCategoryNameForPuzzleWord(scene.wordLabels[3]));
+	}
+
+	[Fact]
+	public void CustomGamesTakeNoPackWordsUntilThePackIsOwned()
+	{
+		List<string> insects = game.puzzleSets.Single(set => set.nameID == "PZ INSECTS").words;
+		for (int i = 0; i < 5; ++i)
+		{
+			StartCustom(1, 0);
+			Assert.DoesNotContain(Labels(), insects.Contains);
+		}
+
+		Globals.savegame.pack1 = true;
+		bool tookPackWords = false;
+		for (int i = 0; i < 10 && !tookPackWords; ++i)
+		{
+			StartCustom(1, 0);
+			tookPackWords = Labels().Any(insects.Contains);
+		}
+		Assert.True(tookPackWords);
 	}
 }
