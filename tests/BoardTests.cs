@@ -111,7 +111,7 @@ public class BoardTests : GameTest
 	public void RecentlyUsedCustomWordsAreAvoided()
 	{
 		List<string> words = game.puzzleSets.Where(set => set.nameID != "PZ INSECTS").SelectMany(set => set.words).ToList();
-		List<string> unused = words.Where((word, i) => i % 5 == 0).ToList();
+		List<string> unused = words.Where((word, i) => i % 3 == 0).ToList();
 		foreach (string word in words.Except(unused))
 		{
 			Globals.savegame.usedCustomWords.Enqueue(word);
