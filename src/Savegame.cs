@@ -77,12 +77,8 @@ public class Savegame
 		/// </summary>
 		public int GetTime(int category, int level)
 		{
-			int c = category == -101 ? 0 : category;
-			if (c < 0 || c >= times.GetLength(0) || level < 0 || level >= times.GetLength(1))
-			{
-				return 0;
-			}
-			return times[c, level];
+			int c = Row(category, level);
+			return c == -1 ? 0 : times[c, level];
 		}
 
 		/// <summary>
@@ -110,11 +106,21 @@ public class Savegame
 
 		private void SetTime(int category, int level, int seconds)
 		{
-			int c = category == -101 ? 0 : category;
-			if (c >= 0 && c < times.GetLength(0) && level >= 0 && level < times.GetLength(1))
+			int c = Row(category, level);
+			if (c != -1)
 			{
 				times[c, level] = seconds;
 			}
+		}
+
+		/// <summary>
+		/// The array row of a category's level (hard levels use -101 and row 0), or -1 when the
+		/// array has no cell for it.
+		/// </summary>
+		private int Row(int category, int level)
+		{
+			int c = category == -101 ? 0 : category;
+			return c >= 0 && c < times.GetLength(0) && level >= 0 && level < times.GetLength(1) ? c : -1;
 		}
 	}
 

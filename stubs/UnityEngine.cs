@@ -316,12 +316,11 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class Coroutine
 	{
-		internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal float waitUntil;
 		internal WWW waitFor;
 	}
@@ -341,7 +340,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine coroutine = new Coroutine();
-			coroutine.routines.Push(routine);
+			coroutine.routine = routine;
 			coroutines.Add(coroutine);
 			Advance(coroutine);
 			return coroutine;
@@ -360,38 +359,25 @@ namespace UnityEngine
 		void Advance(Coroutine coroutine)
 		{
 			coroutine.waitFor = null;
-			while (coroutine.routines.Count > 0)
+			bool more;
+			try
 			{
-				IEnumerator routine = coroutine.routines.Peek();
-				bool more;
-				try
-				{
-					more = routine.MoveNext();
-				}
-				catch (Exception e)
-				{
-					Application.LogException(e);
-					more = false;
-					coroutine.routines.Clear();
-				}
-				if (!more)
-				{
-					if (coroutine.routines.Count > 0)
-						coroutine.routines.Pop();
-					continue;
-				}
-				if (routine.Current is WaitForSeconds)
-					coroutine.waitUntil = Time.time + ((WaitForSeconds)routine.Current).seconds;
-				else if (routine.Current is WWW)
-					coroutine.waitFor = (WWW)routine.Current;
-				else if (routine.Current is IEnumerator)
-				{
-					coroutine.routines.Push((IEnumerator)routine.Current);
-					continue;
-				}
+				more = coroutine.routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Application.LogException(e);
+				more = false;
+			}
+			if (!more)
+			{
+				coroutines.Remove(coroutine);
 				return;
 			}
-			coroutines.Remove(coroutine);
+			if (coroutine.routine.Current is WaitForSeconds)
+				coroutine.waitUntil = Time.time + ((WaitForSeconds)coroutine.routine.Current).seconds;
+			else if (coroutine.routine.Current is WWW)
+				coroutine.waitFor = (WWW)coroutine.routine.Current;
 		}
 	}
 
