@@ -193,7 +193,8 @@ public class MainScene
 	}
 
 	/// <summary>
-	/// The board in play as rows of letters, row 0 at the top; empty before the first puzzle.
+	/// The board in play as rows of letters, row 0 at the top, a letter under a shown word
+	/// highlighter in lower case; empty before the first puzzle.
 	/// </summary>
 	public List<string> BoardRows()
 	{
@@ -203,10 +204,35 @@ public class MainScene
 			string row = string.Empty;
 			for (int x = 0; LetterAt(x, y) != null; ++x)
 			{
-				row += LetterAt(x, y).textLetter.text;
+				string text = LetterAt(x, y).textLetter.text;
+				row += Highlighted(LetterAt(x, y)) ? text.ToLower() : text;
 			}
 			rows.Add(row);
 		}
 		return rows;
+	}
+
+	/// <summary>
+	/// Whether the letter lies under a shown word highlighter: its position, taken relative to the
+	/// highlighter's and turned back by the highlighter's rotation, is within half its dimensions.
+	/// </summary>
+	private bool Highlighted(LetterBehavior letter)
+	{
+		foreach (tk2dSlicedSprite highlighter in gameBehavior.wordHighlighters)
+		{
+			if (!highlighter.gameObject.activeSelf)
+			{
+				continue;
+			}
+			Vector3 offset = letter.trans.position - highlighter.transform.position;
+			double angle = highlighter.transform.eulerAngles.z * Math.PI / 180;
+			double along = offset.x * Math.Cos(angle) + offset.y * Math.Sin(angle);
+			double across = offset.y * Math.Cos(angle) - offset.x * Math.Sin(angle);
+			if (Math.Abs(along) <= highlighter.dimensions.x / 2 && Math.Abs(across) <= highlighter.dimensions.y / 2)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }

@@ -852,6 +852,8 @@ public class GameBehavior : NorvitiaMonoBehaviour
     {
         for (int i = 0; i < wordPlacement.Length; ++i)
         {
+            if (CheckCorrectWord(wordPlacement[i].word, true) == -1) // already found: its highlighter stays
+                continue;
             var foundWord = new FoundWord();
             foundWord.startPos = new Vector2(wordPlacement[i].startx, wordPlacement[i].starty);
             foundWord.endPos = new Vector2(wordPlacement[i].endx, wordPlacement[i].endy);

@@ -87,7 +87,7 @@ public class FinishTests : GameTest
 
 		Restart();
 		game.ContinuePreviousGame();
-		Assert.Equal(Level(2, 3).letters, string.Concat(scene.BoardRows()));
+		Assert.Equal(Level(2, 3).letters, string.Concat(scene.BoardRows()).ToUpper());
 		Assert.Equal(new[] { 6 }, Enumerable.Range(0, 9).Where(IsFound));
 	}
 }

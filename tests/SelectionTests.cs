@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -81,8 +83,20 @@ public class SelectionTests : GameTest
 		Assert.False(IsFound(revealed.Single(i => i != 4)));
 		Assert.NotEqual(-1, Globals.savegame.savedGameplay.revealedWord1);
 
+		// Solving after a find leaves the found word's highlighter and adds one to every other.
+		game.StartNewStoredGame(0, 0);
+		DragWord(Level(0, 0).words[0]);
 		game.SolvePuzzle();
 		Assert.Equal(9, ActiveHighlighters());
+		List<string> rows = scene.BoardRows();
+		foreach (GameBehavior.WordPlacement word in Level(0, 0).words)
+		{
+			int length = Math.Max(Math.Abs(word.endx - word.startx), Math.Abs(word.endy - word.starty));
+			for (int n = 0; n <= length; ++n)
+			{
+				Assert.True(char.IsLower(rows[word.starty + n * Math.Sign(word.endy - word.starty)][word.startx + n * Math.Sign(word.endx - word.startx)]), word.word);
+			}
+		}
 	}
 
 	[Fact]
