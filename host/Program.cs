@@ -85,7 +85,12 @@ public static class Program
 			save.savedGameplay.hintsUsed++;
 			return true;
 		case "find":
-			game.HighlightNotFoundWord(int.Parse(words[1]));
+			int word = int.Parse(words[1]);
+			if (word < 0 || word >= GameBehavior.NUM_OF_WORDS_HARD)
+			{
+				return false;
+			}
+			game.HighlightNotFoundWord(word);
 			return true;
 		case "solve":
 			game.SolvePuzzle();
@@ -100,7 +105,12 @@ public static class Program
 			Console.WriteLine("category: " + game.GetCategoryNameForPuzzleWord(scene.wordLabels[int.Parse(words[1])]));
 			return true;
 		case "theme":
-			save.optionsCurrentColorThemeId = int.Parse(words[1]);
+			int theme = int.Parse(words[1]);
+			if (theme < 0 || theme >= game.colorThemes.Count)
+			{
+				return false;
+			}
+			save.optionsCurrentColorThemeId = theme;
 			game.currentColorTheme = game.colorThemes[save.optionsCurrentColorThemeId];
 			game.GrayOutCompletedWords();
 			return true;
@@ -112,6 +122,12 @@ public static class Program
 			game.HideFinishedWindow();
 			return true;
 		case "save":
+			// Leaving the gameplay screen saves the puzzle in play; a finished one was cleared.
+			if (!scene.menuGameplay.gameObject.activeSelf || game.foundWords == null || game.isPuzzleStateFinished)
+			{
+				Console.WriteLine("nothing to save");
+				return true;
+			}
 			game.SavePuzzleGameplay();
 			Globals.saveManager.Save(true);
 			return true;
