@@ -11,6 +11,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		MainScene scene = MainScene.Build(args.Length > 0 ? args[0] : "save");
+		WWW.handler = ErrorLogServer.Receive;
 		Engine.Run(0.5f);
 		Print(scene);
 
