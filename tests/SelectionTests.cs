@@ -89,14 +89,7 @@ public class SelectionTests : GameTest
 		game.SolvePuzzle();
 		Assert.Equal(9, ActiveHighlighters());
 		List<string> rows = scene.BoardRows();
-		foreach (GameBehavior.WordPlacement word in Level(0, 0).words)
-		{
-			int length = Math.Max(Math.Abs(word.endx - word.startx), Math.Abs(word.endy - word.starty));
-			for (int n = 0; n <= length; ++n)
-			{
-				Assert.True(char.IsLower(rows[word.starty + n * Math.Sign(word.endy - word.starty)][word.startx + n * Math.Sign(word.endx - word.startx)]), word.word);
-			}
-		}
+		Assert.All(Level(0, 0).words, word => Assert.True(ReadsAt(rows, word.word.ToLower(), word.startx, word.starty, Math.Sign(word.endx - word.startx), Math.Sign(word.endy - word.starty)), word.word));
 	}
 
 	[Fact]
