@@ -495,10 +495,11 @@ public class NorvitiaAdSystem : MonoBehaviour {
 		ironsourceHasRunInit = true;
 		ironsourceInterstitialInit = false;
 
-		// Only a parked startup request is passed on after a failed init.
+		// Only a parked startup request is passed on after a failed init: ShowInterstitialIronsource
+		// finds no init and moves it to the next configured system.
 		if( queuedStartupInterstitial == true ) {
 			queuedStartupInterstitial = false;
-			FailedLoadInterstitial(AD_SYSTEM_IRONSOURCE);
+			ShowInterstitial();
 		}
 	}
 	
@@ -582,6 +583,7 @@ public class NorvitiaAdSystem : MonoBehaviour {
 			}
 		}
 
+		isLoadingInterstitial = false;
 		timeRequestedInterstitial = 0;
 	}
 

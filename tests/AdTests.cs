@@ -45,6 +45,19 @@ public class AdTests : GameTest
 	}
 
 	[Fact]
+	public void AnAdmobAdArrivingTooLateIsKeptAndTheNextNetworkCanStillLoad()
+	{
+		scene.adSystem.ShowInterstitial();
+		Engine.Frame(NorvitiaAdSystem.TIME_CHECK + 1);
+		Assert.Equal(0, AdMob.interstitialsShown);
+
+		OnlineOptions.interstitialsetup = "ironsource";
+		Globals.savegame.lastShownFullscreenAd -= 3;
+		ShowInterstitial();
+		Assert.Equal(1, Supersonic.interstitialsShown);
+	}
+
+	[Fact]
 	public void RandomPicksAConfiguredNetwork()
 	{
 		OnlineOptions.interstitialsetup = "random,ironsource";
