@@ -151,25 +151,25 @@ public class MainScene
 	}
 
 	/// <summary>
-	/// Presses the button on (x1, y1), moves the pointer cell by cell to (x2, y2) and releases it,
-	/// a frame after each step. Cells off the board are points beyond its edge.
+	/// Presses the button on the first cell (x, y pairs), moves the pointer cell by cell through each
+	/// next one and releases it, a frame after each step. Cells off the board are points beyond its edge.
 	/// </summary>
-	public void Drag(int x1, int y1, int x2, int y2)
+	public void Drag(params int[] cells)
 	{
 		Input.mouseButtons[0] = true;
-		LetterBehavior current = null;
-		int x = x1;
-		int y = y1;
-		while (true)
+		int x = cells[0];
+		int y = cells[1];
+		LetterBehavior current = PointAt(x, y, null, "OnMouseDown");
+		Engine.Frame(1f / 30f);
+		for (int i = 2; i + 1 < cells.Length; i += 2)
 		{
-			current = PointAt(x, y, current, current == null && x == x1 && y == y1 ? "OnMouseDown" : "OnMouseEnter");
-			Engine.Frame(1f / 30f);
-			if (x == x2 && y == y2)
+			while (x != cells[i] || y != cells[i + 1])
 			{
-				break;
+				x += Math.Sign(cells[i] - x);
+				y += Math.Sign(cells[i + 1] - y);
+				current = PointAt(x, y, current, "OnMouseEnter");
+				Engine.Frame(1f / 30f);
 			}
-			x += Math.Sign(x2 - x);
-			y += Math.Sign(y2 - y);
 		}
 
 		Input.mouseButtons[0] = false;

@@ -2,11 +2,12 @@
 // and the engine would do, printing the screen as text after each.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
 {
-	private const string Help = "commands: categories | custom SIZE DIFFICULTY [hidden] | level C L | daily L | hard L | drag X1 Y1 X2 Y2 | hint | find N | solve | tutorial | taptip | catname N | theme N | wait S | close | save | continue | pause | resume | quit";
+	private const string Help = "commands: categories | custom SIZE DIFFICULTY [hidden] | level C L | daily L | hard L | drag X1 Y1 X2 Y2 [X3 Y3 ...] | hint | find N | solve | tutorial | taptip | catname N | theme N | wait S | close | save | continue | pause | resume | quit";
 
 	public static void Main(string[] args)
 	{
@@ -79,7 +80,7 @@ public static class Program
 			game.StartNewStoredGame(-101, int.Parse(words[1]));
 			return true;
 		case "drag":
-			scene.Drag(int.Parse(words[1]), int.Parse(words[2]), int.Parse(words[3]), int.Parse(words[4]));
+			scene.Drag(words.Skip(1).Select(int.Parse).ToArray());
 			return true;
 		case "hint":
 			game.RevealRandomWord();

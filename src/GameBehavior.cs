@@ -2933,7 +2933,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             }
             
             // Only selections of at least minWordLength letters become the candidate checked on
-            // release.
+            // release; a shorter one clears it.
             if (kTools.IsValidString(currentlySelectedWord, currentPuzzle.minWordLength))
             {
                 currentFoundWord.word = currentlySelectedWord;
@@ -2942,6 +2942,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             }
             else
             {
+                currentFoundWord.word = string.Empty;
                 textSelectedWord.color = currentColorTheme.selectedWord;
             }
             

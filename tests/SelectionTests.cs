@@ -30,6 +30,19 @@ public class SelectionTests : GameTest
 	}
 
 	[Fact]
+	public void ADragDrawnBackBelowFourLettersFindsNothing()
+	{
+		game.StartNewStoredGame(0, 1);
+		GameBehavior.WordPlacement word = Level(0, 1).words[4];
+		Assert.Equal("BEAR", word.word);
+
+		scene.Drag(word.startx, word.starty, word.endx, word.endy, word.endx + 1, word.endy);
+
+		Assert.False(IsFound(4));
+		Assert.Equal(string.Empty, game.textSelectedWord.text);
+	}
+
+	[Fact]
 	public void ADragThatOvershootsByOneCellStillFindsTheWord()
 	{
 		game.StartNewStoredGame(0, 0);
