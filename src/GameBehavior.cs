@@ -4336,7 +4336,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             string word1 = usedWords[i].puzzleSet.words[usedWords[i].wordid];
             string word2 = currentPuzzleCollection.words[wordid];
 
-            if (i != wordid)
+            if (usedWords[i].wordid != wordid || usedWords[i].puzzleSet != currentPuzzleCollection)
             {
                 if (word1.Contains(word2) || word2.Contains(word1))
                 {
