@@ -117,5 +117,6 @@ public class NorvitiaExceptionHandler : MonoBehaviour {
 		// result is set only when the upload succeeds.
 		if( www != null && string.IsNullOrEmpty(www.error) )
 			result = "Logged! " + www.text;
+		www.Dispose();
 	}
 }

@@ -622,7 +622,7 @@ namespace UnityEngine
 	/// Opens no connection: the request is answered on a later frame by <see cref="handler"/>, which
 	/// returns the response text or throws; with no handler it ends with an error, as offline.
 	/// </summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public static Func<string, WWWForm, string> handler;
 
@@ -650,6 +650,11 @@ namespace UnityEngine
 				}
 				isDone = true;
 			});
+		}
+
+		/// <summary>Nothing to release: the stand-in holds no connection.</summary>
+		public void Dispose()
+		{
 		}
 	}
 
