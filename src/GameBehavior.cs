@@ -562,7 +562,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
 		// Counts in enumeration order; only the first nine addon entries pass this check.
 		foreach (var item in Globals.gameBehavior.categoryIDsAddon)
 		{
-			if (counter >= 9 && item.Value == categoryHashID)
+			if (counter >= Globals.CategoryUpdateCounter && item.Value == categoryHashID)
 			{
 				return false;
 			}
@@ -2309,7 +2309,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
         if (isPreGenerating)
         {
             // When pre-generating, this second seed, drawn from the first, is the one returned.
-            rand = kTools.Random(ExcludedUsedCustomWordsLimit, 2000000000);
+            rand = kTools.Random(100, 2000000000);
             kTools.RandomSeed(rand);
         }
 		
@@ -3754,7 +3754,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             if (Globals.savegame.optionsEnableNotifications)
             {
                 string message = Globals.textManager.GetText("notification daily", string.Empty);
-                AndroidNotificationConfiguration anc = new AndroidNotificationConfiguration((long)ts.TotalSeconds, "Word Search Epic", message, message);
+                AndroidNotificationConfiguration anc = new AndroidNotificationConfiguration((long)ts.TotalSeconds, Globals.GAMENAME, message, message);
                 anc.extraData = "notification daily";
                 anc.sound = false;
                 anc.vibrate = false;
@@ -4437,7 +4437,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
 								StoredPuzzle storedPuzzle = new StoredPuzzle();
 								
 								// Read letters
-								for (int let = 0; let < 11; ++let)
+								for (int let = 0; let < PUZZLE_HEIGHT_MEDIUM; ++let)
 								{
 									i++;
 									// Rows are appended in order, so letters holds the grid row by
@@ -4446,10 +4446,10 @@ public class GameBehavior : NorvitiaMonoBehaviour
 								}
 								
 								// Read words
-								int wordsCount = 9;
+								int wordsCount = NUM_OF_WORDS_MEDIUM;
 								if (isHardPuzzles)
 								{
-									wordsCount = 27;
+									wordsCount = NUM_OF_WORDS_HARD;
 								}
 
 								storedPuzzle.words = new WordPlacement[wordsCount];
@@ -4662,7 +4662,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
         string customGameSave = string.Empty;
         // The flag comes from the board width, not from customGameSize; ContinueCustomGame writes
         // it back into customGameSize.
-        if (currentPuzzle.puzzleWidth == 11)
+        if (currentPuzzle.puzzleWidth == PUZZLE_WIDTH_MEDIUM)
         {
             customGameSave += "1,";
         }

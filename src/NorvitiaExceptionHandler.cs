@@ -100,8 +100,8 @@ public class NorvitiaExceptionHandler : MonoBehaviour {
 		form.AddField( "StackTrace" , stackTrace );
 		form.AddField( "Key" , "YOUR_ERROR_LOG_KEY" );
 		form.AddField( "Data" , data );
-		form.AddField( "Product" , "Word Search Epic - " + NorvitiaPlatform.platformType.ToString() );
-		form.AddField( "Version" , "1.0.9 - " + 15 );
+		form.AddField( "Product" , Globals.GAMENAME + " - " + NorvitiaPlatform.platformType.ToString() );
+		form.AddField( "Version" , Globals.VERSION + " - " + Globals.VERSIONCODE );
 		form.AddField( "DeviceModel" , SystemInfo.deviceModel );
 		form.AddField( "DeviceType" , SystemInfo.deviceType.ToString() );
 		form.AddField( "LoadedLevelName" , SceneManager.GetActiveScene().name );
