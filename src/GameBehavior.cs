@@ -3453,7 +3453,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             float mousePosY;
             float letterPosX;
             float letterPosY;
-            float mousePosia = Single.MaxValue;
+            float nearestDistance = Single.MaxValue;
             int mpx = -1;
             int mpy = -1;
 
@@ -3473,11 +3473,11 @@ public class GameBehavior : NorvitiaMonoBehaviour
                     letterPosX = currentPuzzle.letterBehaviors[x, y].trans.position.x;
                     letterPosY = currentPuzzle.letterBehaviors[x, y].trans.position.y;
                     // Squared distance is enough for choosing the nearest tile.
-                    float subdif = (mousePosX - letterPosX) * (mousePosX - letterPosX) +
+                    float distance = (mousePosX - letterPosX) * (mousePosX - letterPosX) +
                                      (mousePosY - letterPosY) * (mousePosY - letterPosY);
-                    if (subdif < mousePosia)
+                    if (distance < nearestDistance)
                     {
-                        mousePosia = subdif;
+                        nearestDistance = distance;
                         mpx = x;
                         mpy = y;
                     }
@@ -3491,11 +3491,11 @@ public class GameBehavior : NorvitiaMonoBehaviour
                     mousePosY = Input.mousePosition.y * scaley;
                     letterPosX = currentPuzzle.letterBehaviors[x, y].trans.position.x;
                     letterPosY = currentPuzzle.letterBehaviors[x, y].trans.position.y;
-                    float subdif = (mousePosX - letterPosX) * (mousePosX - letterPosX) +
+                    float distance = (mousePosX - letterPosX) * (mousePosX - letterPosX) +
                                      (mousePosY - letterPosY) * (mousePosY - letterPosY);
-                    if (subdif < mousePosia)
+                    if (distance < nearestDistance)
                     {
-                        mousePosia = subdif;
+                        nearestDistance = distance;
                         mpx = x;
                         mpy = y;
                     }
@@ -4212,12 +4212,12 @@ public class GameBehavior : NorvitiaMonoBehaviour
     /// </summary>
     private int TryToRemoveInvalidWordLetters(int x, int y, string word, int dx, int dy)
     {
-        bool hasNotFoundSpot = false;
+        bool hasFoundSpot = false;
         for (int c = 0; c < word.Length; ++c)
         {
             if (IsPartOfWord(x + (c * dx), y + (c * dy)) == -1)
             {
-                hasNotFoundSpot = true;
+                hasFoundSpot = true;
                 char newChar = ' ';
                 
                 do
@@ -4231,7 +4231,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             }
         }
 
-        if (!hasNotFoundSpot)
+        if (!hasFoundSpot)
         {
             return -1;
         }
@@ -4249,17 +4249,17 @@ public class GameBehavior : NorvitiaMonoBehaviour
     {
         try
         {
-            string lowFreqLetter1 = "ETAOINSHR";
-            string medFreqLetter1 =  "DLCUMWF";
-            string highFreqLetter1 = "GYPBVK";
-            string lowFreqLetter2 = "JXQZ";
+            string frequentLetters = "ETAOINSHR";
+            string commonLetters =  "DLCUMWF";
+            string uncommonLetters = "GYPBVK";
+            string rareLetters = "JXQZ";
 		
-            byte[] lowFreqLetter1WieghtArray = { 10, 8, 6, 4};
+            byte[] letterWeights = { 10, 8, 6, 4};
             
-            int wl1 = lowFreqLetter1.Length * lowFreqLetter1WieghtArray[0];
-            int wl2 = medFreqLetter1.Length * lowFreqLetter1WieghtArray[1];
-            int wl3 = highFreqLetter1.Length * lowFreqLetter1WieghtArray[2];
-            int wl4 = lowFreqLetter2.Length * lowFreqLetter1WieghtArray[3];
+            int wl1 = frequentLetters.Length * letterWeights[0];
+            int wl2 = commonLetters.Length * letterWeights[1];
+            int wl3 = uncommonLetters.Length * letterWeights[2];
+            int wl4 = rareLetters.Length * letterWeights[3];
             int wTotal = wl1 + wl2 + wl3 + wl4;
             
             int rand = kTools.Random(1, wTotal);
@@ -4267,23 +4267,23 @@ public class GameBehavior : NorvitiaMonoBehaviour
             char c = ' ';
             if (rand <= wTemp)
             {
-                rand = kTools.Random(0, lowFreqLetter1.Length - 1);
-                c = lowFreqLetter1[rand];
+                rand = kTools.Random(0, frequentLetters.Length - 1);
+                c = frequentLetters[rand];
             }
-            else if (rand <= (wTemp = wTemp + (medFreqLetter1.Length * lowFreqLetter1WieghtArray[1])))
+            else if (rand <= (wTemp = wTemp + (commonLetters.Length * letterWeights[1])))
             {
-                rand = kTools.Random(0, medFreqLetter1.Length - 1);
-                c = medFreqLetter1[rand];
+                rand = kTools.Random(0, commonLetters.Length - 1);
+                c = commonLetters[rand];
             }
-            else if (rand <= (wTemp = wTemp + (highFreqLetter1.Length * lowFreqLetter1WieghtArray[2])))
+            else if (rand <= (wTemp = wTemp + (uncommonLetters.Length * letterWeights[2])))
             {
-                rand = kTools.Random(0, highFreqLetter1.Length - 1);
-                c = highFreqLetter1[rand];
+                rand = kTools.Random(0, uncommonLetters.Length - 1);
+                c = uncommonLetters[rand];
             }
             else
             {
-                rand = kTools.Random(0, lowFreqLetter2.Length - 1);
-                c = lowFreqLetter2[rand];
+                rand = kTools.Random(0, rareLetters.Length - 1);
+                c = rareLetters[rand];
             }
             
             return c;
@@ -4802,43 +4802,43 @@ public class GameBehavior : NorvitiaMonoBehaviour
 	/// </summary>
 	public void HighlightNotFoundWord(int index)
 	{
-        tk2dTextMesh tmptr = null;
+        tk2dTextMesh tmpRef = null;
 		
 		switch (index)
 		{
-		case 0: tmptr = textPuzzleWord1; break;
-		case 1: tmptr = textPuzzleWord2; break;
-		case 2: tmptr = textPuzzleWord3; break;
-		case 3: tmptr = textPuzzleWord4; break;
-		case 4: tmptr = textPuzzleWord5; break;
-		case 5: tmptr = textPuzzleWord6; break;
-		case 6: tmptr = textPuzzleWord7; break;
-		case 7: tmptr = textPuzzleWord8; break;
-		case 8: tmptr = textPuzzleWord9; break;
-		case 9: tmptr = textPuzzleWord10; break;
-		case 10: tmptr = textPuzzleWord11; break;
-		case 11: tmptr = textPuzzleWord12; break;
-		case 12: tmptr = textPuzzleWord13; break;
-		case 13: tmptr = textPuzzleWord14; break;
-		case 14: tmptr = textPuzzleWord15; break;
-		case 15: tmptr = textPuzzleWord16; break;
-		case 16: tmptr = textPuzzleWord17; break;
-		case 17: tmptr = textPuzzleWord18; break;
-		case 18: tmptr = textPuzzleWord19; break;
-		case 19: tmptr = textPuzzleWord20; break;
-		case 20: tmptr = textPuzzleWord21; break;
-		case 21: tmptr = textPuzzleWord22; break;
-		case 22: tmptr = textPuzzleWord23; break;
-		case 23: tmptr = textPuzzleWord24; break;
-		case 24: tmptr = textPuzzleWord25; break;
-		case 25: tmptr = textPuzzleWord26; break;
-		case 26: tmptr = textPuzzleWord27; break;
+		case 0: tmpRef = textPuzzleWord1; break;
+		case 1: tmpRef = textPuzzleWord2; break;
+		case 2: tmpRef = textPuzzleWord3; break;
+		case 3: tmpRef = textPuzzleWord4; break;
+		case 4: tmpRef = textPuzzleWord5; break;
+		case 5: tmpRef = textPuzzleWord6; break;
+		case 6: tmpRef = textPuzzleWord7; break;
+		case 7: tmpRef = textPuzzleWord8; break;
+		case 8: tmpRef = textPuzzleWord9; break;
+		case 9: tmpRef = textPuzzleWord10; break;
+		case 10: tmpRef = textPuzzleWord11; break;
+		case 11: tmpRef = textPuzzleWord12; break;
+		case 12: tmpRef = textPuzzleWord13; break;
+		case 13: tmpRef = textPuzzleWord14; break;
+		case 14: tmpRef = textPuzzleWord15; break;
+		case 15: tmpRef = textPuzzleWord16; break;
+		case 16: tmpRef = textPuzzleWord17; break;
+		case 17: tmpRef = textPuzzleWord18; break;
+		case 18: tmpRef = textPuzzleWord19; break;
+		case 19: tmpRef = textPuzzleWord20; break;
+		case 20: tmpRef = textPuzzleWord21; break;
+		case 21: tmpRef = textPuzzleWord22; break;
+		case 22: tmpRef = textPuzzleWord23; break;
+		case 23: tmpRef = textPuzzleWord24; break;
+		case 24: tmpRef = textPuzzleWord25; break;
+		case 25: tmpRef = textPuzzleWord26; break;
+		case 26: tmpRef = textPuzzleWord27; break;
 		}
 		
 		for (int i = 0; i < foundWords.Length; ++i)
         {
 			// A word that is already found needs nothing more.
-			if (foundWords[i].word != null && foundWords[i].word.Trim().ToUpper().Equals(tmptr.text.Trim().ToUpper()))
+			if (foundWords[i].word != null && foundWords[i].word.Trim().ToUpper().Equals(tmpRef.text.Trim().ToUpper()))
             {
                 return;
             }
@@ -4846,7 +4846,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
 
 		for (int i = 0; i < wordPlacement.Length; ++i)
         {
-			if (wordPlacement[i].textRef == tmptr)
+			if (wordPlacement[i].textRef == tmpRef)
 			{
 				FoundWord foundWord = new FoundWord();
 				
