@@ -1068,9 +1068,8 @@ public class GameBehavior : NorvitiaMonoBehaviour
         // unless the word ends on row 10 or lower, where it goes above again.
         if (tmpWordPla.starty > 0)
         {
-            LetterBehavior tmpLetter = letter1;
             transTutorialTextUpper.SetX(0);
-            transTutorialTextUpper.position = new Vector3(transTutorialTextUpper.position.x, tmpLetter.trans.position.y + 40f, transTutorialTextUpper.position.z);
+            transTutorialTextUpper.position = new Vector3(transTutorialTextUpper.position.x, letter1.trans.position.y + 40f, transTutorialTextUpper.position.z);
             transTutorialArrowUpper.localPosition = transTutorialTextUpper.localPosition - new Vector3(-10f, 140f, 0);
                         
             float xdist = transTutorialArrowUpper.position.x - middlePos.x;
@@ -1081,9 +1080,8 @@ public class GameBehavior : NorvitiaMonoBehaviour
         }
         else if (tmpWordPla.endy < 10)
         {
-            LetterBehavior tmpLetter = letter2;
             transTutorialTextUpper.SetX(0);
-            transTutorialTextUpper.position = new Vector3(transTutorialTextUpper.position.x, tmpLetter.trans.position.y - 90f, transTutorialTextUpper.position.z);
+            transTutorialTextUpper.position = new Vector3(transTutorialTextUpper.position.x, letter2.trans.position.y - 90f, transTutorialTextUpper.position.z);
             transTutorialArrowUpper.localPosition = transTutorialTextUpper.localPosition - new Vector3(0, -60f, 0);
             
             float xdist = transTutorialArrowUpper.position.x - middlePos.x;
@@ -1093,9 +1091,8 @@ public class GameBehavior : NorvitiaMonoBehaviour
         }
 		else
 		{
-            LetterBehavior tmpLetter = letter1;
             transTutorialTextUpper.SetX(0);
-            transTutorialTextUpper.position = new Vector3(transTutorialTextUpper.position.x, tmpLetter.trans.position.y + 90f, transTutorialTextUpper.position.z);
+            transTutorialTextUpper.position = new Vector3(transTutorialTextUpper.position.x, letter1.trans.position.y + 90f, transTutorialTextUpper.position.z);
             transTutorialArrowUpper.localPosition = transTutorialTextUpper.localPosition - new Vector3(0, 60f, 0);
             
             float xdist = transTutorialArrowUpper.position.x - middlePos.x;
@@ -2742,7 +2739,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
 	            recursiveCounter++;
 	            if (recursiveCounter > 20)
 	            {
-	                throw new Exception(string.Empty + "Too many recursive calls to InitNewGameLetters (1): " + currentPuzzle.puzzleWidth);
+	                throw new Exception("Too many recursive calls to InitNewGameLetters (1): " + currentPuzzle.puzzleWidth);
 	            }
 				
 	            // Restart function and try to make a new puzzle
@@ -2821,7 +2818,7 @@ public class GameBehavior : NorvitiaMonoBehaviour
             recursiveCounter++;
             if (recursiveCounter > 20)
             {
-                throw new Exception(string.Empty + "Too many recursive calls to InitNewGameLetters (2): " + currentPuzzle.puzzleWidth + ", " + puzzleSets.Count);
+                throw new Exception("Too many recursive calls to InitNewGameLetters (2): " + currentPuzzle.puzzleWidth + ", " + puzzleSets.Count);
             }
             return InitNewGameLetters(isPreGenerating);
         }

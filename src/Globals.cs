@@ -129,14 +129,14 @@ public static class Globals
         string[] tokens = www.Split(new[] { "\\", "/" }, System.StringSplitOptions.RemoveEmptyEntries);
         // Empty segments are dropped, so a trailing slash still yields the last name. Input with
         // no name at all gives an empty string.
-        return (tokens == null || tokens != null && tokens.Length == 0) ? string.Empty : tokens[tokens.GetUpperBound(0)];
+        return (tokens == null || tokens.Length == 0) ? string.Empty : tokens[tokens.GetUpperBound(0)];
 	}
 	
 	/// <summary>
 	/// Needs adminBehavior already assigned. customZ is the distance in front of the camera at
 	/// which the point is placed.
 	/// </summary>
-	public static Vector3 GetMousePosition(float customZ) { return ((Component)Globals.adminBehavior.tkCamera).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, customZ)); }
+	public static Vector3 GetMousePosition(float customZ) { return Globals.adminBehavior.tkCamera.GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, customZ)); }
     public static System.DateTime GetIntDateAsDateTime(int date)
     {
         // Only eight-digit yyyymmdd values are parsed; zero, negatives and other lengths fall back
